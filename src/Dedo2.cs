@@ -1,0 +1,26 @@
+using UnityEngine;
+public class Dedo2 : MonoBehaviour
+{
+    public float vel;
+    public GameObject targetD2;
+    public float step;
+    void Start()
+    {
+        targetD2 = GameObject.FindGameObjectWithTag("TargetD2");
+        // Step is computed once at spawn and clamped to 0.001–0.5 units per frame, so this
+        // object's speed stays fixed for its life.
+        step = Mathf.Clamp(vel / GeneradorTrastes.frecuencia * 100 * Time.deltaTime, 0.001f, 0.5f);
+        vel = 2;
+    }
+    void Update()
+    {
+        if(!PlayerMov.pausa){
+            transform.position = Vector3.MoveTowards(transform.position, targetD2.transform.position, step);
+        }   
+        // Leaves the track past x = -12 and is destroyed.
+        if(transform.position.x < -12)
+        {
+            Destroy(gameObject);
+        }
+    }
+}
