@@ -16,6 +16,7 @@ public class MainMenuManager : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
+        Time.timeScale = 1f;
         AudioSource audioSource = GetComponent<AudioSource>();
         audioSource.Play();
         // Only the first canvas shows at start. The pressed-button highlight objects stay hidden
