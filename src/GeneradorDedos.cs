@@ -8,8 +8,8 @@ public class GeneradorDedos : MonoBehaviour
     public float random2;
     void Start()
     {
-        StartCoroutine(Wait());
         random2 = Random.Range(2, 8);
+        StartCoroutine(Wait());
     }
 
     // Update is called once per frame
