@@ -16,7 +16,7 @@ public static class Vibration
     public static void Vibrate()
     {
         if (isAndroid())
-          vibrator.Call("vibrate");
+          vibrator.Call("vibrate", 500L);
         else
           Handheld.Vibrate();
     }

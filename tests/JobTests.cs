@@ -337,7 +337,7 @@ public class JobTests
         Vibration.Vibrate(new long[] { 0, 100, 50 }, -1);
         Vibration.Cancel();
         Assert.True(Vibration.HasVibrator());
-        var calls = new[] { "vibrate()", "vibrate(40)", "vibrate([0, 100, 50], -1)", "cancel()" };
+        var calls = new[] { "vibrate(500)", "vibrate(40)", "vibrate([0, 100, 50], -1)", "cancel()" };
         Assert.Equal(calls.Select(c => "[android] com.unity3d.player.UnityPlayer.currentActivity.getSystemService(vibrator)." + c),
             output.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries));
     }
