@@ -97,8 +97,8 @@ public class PlayerMov : MonoBehaviour
         if(tempo >= 250){
             tempo = 250;
         }
-        // The p key calls Reanudar, which resumes rather than pauses.
-        if(Input.GetKeyDown("p"))
+        // The p key calls Reanudar, which resumes rather than pauses, while the run is alive.
+        if(Input.GetKeyDown("p") && vivo)
         {
             Reanudar();
         }
@@ -166,6 +166,7 @@ public class PlayerMov : MonoBehaviour
         else if(other.gameObject.tag == "Dedo" && !inicio)
         {
             StartCoroutine(GameOver());
+            vivo = false;
         }
     }
 
