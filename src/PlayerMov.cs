@@ -91,7 +91,7 @@ public class PlayerMov : MonoBehaviour
         if(!pausa)
             cont--;
         tiempo.text = "Tempo " + temp;
-        puntos.text = string.Empty + score;
+        puntos.text = score.ToString();
         // The cap runs before this frame's acceleration, so tempo can sit slightly above 250 until
         // the next frame.
         if(tempo >= 250){
